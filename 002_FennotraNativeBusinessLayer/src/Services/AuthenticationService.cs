@@ -2,6 +2,7 @@ using Fennotra.Hybrid.WebHandlers;
 using Fennotra.Hybrid.WebHandlers.interfaces;
 using Fennotra.Native.BusinessLayer.Interfaces;
 using Fennotra.Native.BusinessLayer.Models;
+using Fennotra.Native.Common.Constants;
 using Fennotra.Native.Common.Interfaces;
 using Fennotra.Native.Services;
 using System;
@@ -19,7 +20,7 @@ namespace Fennotra.Native.BusinessLayer.Services
         private readonly ISerializationUtilities _serializationUtilities;
 
         private readonly string AccessToken = "YOUR_ACCESS_TOKEN";
-        private readonly string FennotraWebServerUrl = "https://apps.example/";
+        private readonly string FennotraWebServerUrl = AppSettings.FennotraWebServerUrl;
         private readonly string FennotraServerEndpoint = "api/GetFennotraServerEndpoint";
         private readonly string AuthenticationBaseUrl = "/DMS/Authentication/";
         private readonly string GetAuthUserForSessionUrl = "/DMS/User/AuthUserForSession/";

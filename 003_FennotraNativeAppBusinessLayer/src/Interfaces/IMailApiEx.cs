@@ -1,7 +1,8 @@
 namespace Fennotra.NativeApp.BusinessLayer.Interfaces
 {
     using System.Threading.Tasks;
-    public interface IMailApiEx
+    using Fennotra.Native.BusinessLayer.Interfaces;
+    public interface IMailApiEx : IMailApi
     {
         /// <summary>
         /// Sends an email directly with the given subject and body, returning a numeric result.

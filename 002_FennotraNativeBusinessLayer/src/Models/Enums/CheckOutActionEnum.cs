@@ -1,0 +1,9 @@
+namespace Fennotra.Native.BusinessLayer.Models.Enums
+{
+    public enum CheckOutActionEnum
+    {
+        None,
+        Open,
+        Unlock
+    }
+}

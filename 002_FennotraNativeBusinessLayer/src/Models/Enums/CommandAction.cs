@@ -1,0 +1,9 @@
+namespace Fennotra.Native.BusinessLayer.Models.Enums
+{
+    public enum CommandAction
+    {
+        ViewDocument,
+        SendMail,
+        Export
+    }
+}
