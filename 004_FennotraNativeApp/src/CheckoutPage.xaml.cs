@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Fennotra.NativeApp
 {
-    [XamlFilePath("CheckoutPage.xaml")]
     public partial class CheckoutPage : ContentPage
     {
         private float _totalProgress ;

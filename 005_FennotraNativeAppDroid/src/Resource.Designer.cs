@@ -8,6 +8,18 @@ namespace Fennotra.NativeApp.Droid {
 	/// </summary>
 	public partial class Resource {
 		
+		public partial class Styleable
+		{
+			static Styleable()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Styleable()
+			{
+			}
+		}
+		
 		public partial class Style {
 			static Style() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -1,3 +1,4 @@
+using Fennotra.Hybrid.WebHandlers;
 using Fennotra.Native.BusinessLayer.Interfaces;
 using Fennotra.Native.BusinessLayer.Services;
 using Fennotra.Native.Common.Interfaces;
@@ -53,7 +54,7 @@ namespace Fennotra.NativeApp.Droid.BusinessLayer.Services
                     To = base.Recipients,
                     Cc = base.Recipients_cc,
                     Bcc = base.Recipients_bcc,
-                    Attachments = Attachments.Select(f => new EmailAttachment(f, _hostingService.GetMimeType(f))).ToList()
+                    Attachments = Attachments.Select(f => new EmailAttachment(f, _hostingService.GetMimeType(_hostingService.GetFileExtension(f)))).ToList()
                 };
 
                 // Hands the message to the device mail app; the user still sends it there.

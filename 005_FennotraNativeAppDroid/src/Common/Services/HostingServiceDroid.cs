@@ -3,6 +3,7 @@ using Android.OS;
 using Android.Webkit;
 using Fennotra.Native.Common.Interfaces;
 using Fennotra.Native.Common.Services;
+using Fennotra.NativeApp.Common.Interfaces;
 using Fennotra.NativeApp.Common.Services;
 using Fennotra.NativeApp.Droid.Common.Interfaces;
 #region Inbuilt References

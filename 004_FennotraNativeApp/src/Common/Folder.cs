@@ -1,0 +1,10 @@
+namespace Fennotra.NativeApp.Common
+{
+    /// <summary>
+    /// A folder the user picked.
+    /// </summary>
+    public class Folder
+    {
+        public string Path { get; set; }
+    }
+}
