@@ -10,6 +10,7 @@ namespace StandIn
         static readonly Channel<Action> MainQueue = Channel.CreateUnbounded<Action>();
         static readonly TaskCompletionSource Ended = new(TaskCreationOptions.RunContinuationsAsynchronously);
         static Thread _mainThread;
+        static bool _ending;
 
         /// <summary>Where the screen and whatever opens on it are written.</summary>
         public static TextWriter Display = Console.Out;
@@ -51,7 +52,11 @@ namespace StandIn
 
         public static void EndApp()
         {
-            if (End.IsCompleted) return;
+            if (_ending) return;
+            _ending = true;
+            // The last screen shows the updates that the app posted before it ended.
+            for (var pending = OnMainThread ? MainQueue.Reader.Count : 0; pending > 0 && MainQueue.Reader.TryRead(out var action); pending--)
+                action();
             Ending?.Invoke();
             Ended.TrySetResult();
             MainQueue.Writer.TryComplete();

@@ -5,7 +5,7 @@ namespace Fennotra.Tests;
 
 /// <summary>
 /// The server stand-in on a free loopback port, serving a data folder made here: users anna (7)
-/// and ben (8) of account ACME, document 42 with a key for each user, and docs.zip.
+/// and ben (8) of account ACME, documents 42 and 43 with a key for each user, and docs.zip.
 /// </summary>
 public sealed class ServerFixture : IDisposable
 {
@@ -28,8 +28,9 @@ public sealed class ServerFixture : IDisposable
         Directory.CreateDirectory(Path.Combine(DataFolder, "zips", "docs"));
         Write("users.json", """[{"username":"anna","password":"secret","accountcode":"ACME","id":7},{"username":"ben","password":"pw","accountcode":"ACME","id":8}]""");
         Write("accounts.json", $$"""[{"AccountCode":"ACME","IsValid":true,"JD":1,"eMobileURL":"{{Url}}"}]""");
-        Write("keys.json", """{"anna-42":{"DocumentId":42,"UserId":7},"ben-42":{"DocumentId":42,"UserId":8}}""");
+        Write("keys.json", """{"anna-42":{"DocumentId":42,"UserId":7},"ben-42":{"DocumentId":42,"UserId":8},"ben-43":{"DocumentId":43,"UserId":8}}""");
         Write("documents/42", "the report");
+        Write("documents/43", "the plan");
         Write("zips/docs/a.txt", "first");
         Write("zips/docs/b.txt", "second");
         ZipFile.CreateFromDirectory(Path.Combine(DataFolder, "zips", "docs"), Path.Combine(DataFolder, "zips", "docs.zip"));
