@@ -90,7 +90,7 @@ namespace Android.App
         /// <summary>The app has a single activity, so finishing it ends the app.</summary>
         public void Finish() => Phone.EndApp();
 
-        public void RequestPermissions(string[] permissions, int requestCode) =>
+        public void RequestPermissions(string[] permissions, int requestCode) => _ =
             Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Plugin.Permissions.Abstractions.Permission.Storage);
     }
 
