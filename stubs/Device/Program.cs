@@ -49,8 +49,8 @@ public static class PhoneDevice
         string line;
         while ((line = input.ReadLine()) != null && !Phone.End.IsCompleted)
         {
-            var (command, text) = (line.Split(' ', 2)[0], line.Split(' ', 2).ElementAtOrDefault(1)?.Trim());
-            while (!OnMain(() => Apply(command, text)) && !Phone.End.IsCompleted)
+            var words = line.Split(' ', 2);
+            while (!OnMain(() => Apply(words[0], words.ElementAtOrDefault(1)?.Trim())) && !Phone.End.IsCompleted)
                 Thread.Sleep(50);
         }
         while (!Phone.End.IsCompleted && DateTime.UtcNow - Phone.LastActivity < TimeSpan.FromSeconds(3))

@@ -6,7 +6,6 @@ using Fennotra.Native.BusinessLayer.Models.Enums;
 using Fennotra.Native.BusinessLayer.Services;
 using Fennotra.Native.Common.Services;
 using Fennotra.Native.Services;
-using Fennotra.NativeApp.BusinessLayer.Services;
 using Xunit;
 
 namespace Fennotra.Tests;
@@ -17,8 +16,6 @@ public class LibraryTests(ServerFixture server)
     readonly SerializationUtilities _serialization = new();
 
     JDHttpClient Client(string baseUrl) => new(new HttpClientWrapper(new HttpClient()), _serialization, baseUrl);
-
-    DocumentServiceEx Documents() => new(Client(server.Url + "/"), new HostingService(), new LoggerUtility(), new FileOperationUtility());
 
     [Fact]
     public async Task SignInGivesSessionAndUserId()
@@ -87,7 +84,7 @@ public class LibraryTests(ServerFixture server)
     [Fact]
     public async Task CheckoutIsRefusedWhileAnotherUserHoldsTheLock()
     {
-        var documents = Documents();
+        var documents = server.Documents();
 
         Assert.True(await documents.CheckoutDocument(new CheckoutDocRequest { DocumentId = 42, UserId = 7 }));
         Assert.False(await documents.CheckoutDocument(new CheckoutDocRequest { DocumentId = 42, UserId = 8 }));
@@ -102,7 +99,7 @@ public class LibraryTests(ServerFixture server)
         string error = null;
         var succeeded = false;
 
-        await Documents().GetCompressedDocument("missing.zip", _ => { }, _ => { }, _ => { succeeded = true; return Task.CompletedTask; }, message => { error = message; return Task.CompletedTask; });
+        await server.Documents().GetCompressedDocument("missing.zip", _ => { }, _ => { }, _ => { succeeded = true; return Task.CompletedTask; }, message => { error = message; return Task.CompletedTask; });
 
         Assert.False(succeeded);
         Assert.Contains("404", error);

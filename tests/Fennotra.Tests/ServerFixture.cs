@@ -1,4 +1,8 @@
 using System.IO.Compression;
+using Fennotra.Hybrid.WebHandlers;
+using Fennotra.Native.Common.Services;
+using Fennotra.Native.Services;
+using Fennotra.NativeApp.BusinessLayer.Services;
 using Microsoft.AspNetCore.Builder;
 
 namespace Fennotra.Tests;
@@ -35,6 +39,10 @@ public sealed class ServerFixture : IDisposable
         Write("zips/docs/b.txt", "second");
         ZipFile.CreateFromDirectory(Path.Combine(DataFolder, "zips", "docs"), Path.Combine(DataFolder, "zips", "docs.zip"));
     }
+
+    /// <summary>The app's document service, as MainActivity builds it, talking to this server.</summary>
+    public DocumentServiceEx Documents() =>
+        new(new JDHttpClient(new HttpClientWrapper(new HttpClient()), new SerializationUtilities(), Url + "/"), new HostingService(), new LoggerUtility(), new FileOperationUtility());
 
     void Write(string name, string text) => File.WriteAllText(Path.Combine(DataFolder, name), text);
 

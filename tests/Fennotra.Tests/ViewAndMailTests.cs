@@ -1,9 +1,6 @@
 using System.IO.Compression;
 using System.Text;
-using Fennotra.Hybrid.WebHandlers;
 using Fennotra.Native.BusinessLayer.Models;
-using Fennotra.Native.Common.Services;
-using Fennotra.Native.Services;
 using Xunit;
 
 namespace Fennotra.Tests;
@@ -41,9 +38,7 @@ public class ViewAndMailTests(ServerFixture server)
     [Fact]
     public async Task CheckoutRefusedOrReplaced()
     {
-        var serialization = new SerializationUtilities();
-        var documents = new Fennotra.NativeApp.BusinessLayer.Services.DocumentServiceEx(new JDHttpClient(new HttpClientWrapper(new HttpClient()), serialization, server.Url + "/"), new HostingService(), new LoggerUtility(), new FileOperationUtility());
-        Assert.True(await documents.CheckoutDocument(new CheckoutDocRequest { DocumentId = 43, UserId = 7 }));
+        Assert.True(await server.Documents().CheckoutDocument(new CheckoutDocRequest { DocumentId = 43, UserId = 7 }));
 
         var refused = PhoneDevice.Run(server, _storage, "answer Allow\n", View(43, 8, "ben-43"));
         Assert.Contains("User cannot checkout requested file.", refused);
