@@ -67,7 +67,7 @@ namespace StandIn
         {
             var prompt = new Prompt(title, message, buttons.Where(b => b != null).ToArray());
             OpenPrompt = prompt;
-            Display.WriteLine($"[prompt] {title}: {message} ({string.Join(" | ", prompt.Buttons)})");
+            Display.WriteLine($"[prompt] {prompt}");
             return prompt.Answered.Task;
         }
 
@@ -76,6 +76,8 @@ namespace StandIn
             public string Title = title, Message = message;
             public string[] Buttons = buttons;
             internal readonly TaskCompletionSource<string> Answered = new();
+
+            public override string ToString() => $"{Title}: {Message} ({string.Join(" | ", Buttons)})";
 
             public bool Answer(string button)
             {

@@ -113,7 +113,7 @@ public static class PhoneDevice
                 _ => ""
             });
         if (Phone.OpenPrompt != null)
-            screen.AppendLine($"prompt: {Phone.OpenPrompt.Title}: {Phone.OpenPrompt.Message} ({string.Join(" | ", Phone.OpenPrompt.Buttons)})");
+            screen.AppendLine($"prompt: {Phone.OpenPrompt}");
         return screen.ToString();
     }
 }
