@@ -40,8 +40,9 @@ public static class DmsServer
             (JsonNode)Load("accounts.json").AsArray().FirstOrDefault(a => (string)a["AccountCode"] == lookup.AccountCode)?.DeepClone()
             ?? new JsonObject { ["IsValid"] = false, ["Message"] = $"Unknown account code {lookup.AccountCode}" });
 
-        app.MapPost("/DMS/Authentication", (Login login) =>
+        app.MapPost("/DMS/Authentication", (Login login, HttpContext context) =>
         {
+            context.Items["note"] = context.Request.Headers["X-JD-AuthRequest"].ToString();
             var user = Load("users.json").AsArray().FirstOrDefault(u => (string)u["username"] == login.Username
                 && (string)u["password"] == login.Password && (string)u["accountcode"] == login.AccountCode);
             if (user == null)

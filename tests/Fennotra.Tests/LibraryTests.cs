@@ -25,6 +25,8 @@ public class LibraryTests(ServerFixture server)
         Assert.True(user.IsAuthenticated);
         Assert.False(string.IsNullOrEmpty(user.SessionId));
         Assert.Equal(7, user.Id);
+        Assert.Contains("\"username\":\"anna\"", server.Log.ToString());
+        Assert.DoesNotContain("secret", server.Log.ToString());
     }
 
     [Fact]

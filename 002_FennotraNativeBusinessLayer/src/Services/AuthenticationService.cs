@@ -37,13 +37,15 @@ namespace Fennotra.Native.BusinessLayer.Services
             try
             {
                 var authenticateUrl = user.RootUrl + AuthenticationBaseUrl;
-                // The same JSON goes both in the AuthRequest header and in the request body.
+                // The request body carries the user's JSON; the AuthRequest header carries the same
+                // JSON without the password, since headers are commonly logged on the way.
                 var userAsJson = _serializationUtilities.SerializeObject(user);
+                var userWithoutPasswordAsJson = _serializationUtilities.SerializeObject(new User { Username = user.Username, AccountCode = user.AccountCode, RootUrl = user.RootUrl, SessionId = user.SessionId, Id = user.Id });
                 var jdHttpClient = new JDHttpClient(
                     new HttpClientWrapper(new HttpClient())
                     {
                         DefaultRequestHeaders = {
-                            {CustomHeaderPrefix + "AuthRequest", userAsJson},
+                            {CustomHeaderPrefix + "AuthRequest", userWithoutPasswordAsJson},
                             {CustomHeaderPrefix + "Application", "FENNOTRA"},
                             {CustomHeaderPrefix + "Version", "0"}
                         }
