@@ -30,16 +30,16 @@ namespace Fennotra.Hybrid.WebHandlers
         /// </summary>
         public virtual HttpResponseMessage Head(string url)
         {
-            // Result blocks the calling thread and surfaces failures wrapped in an
-            // AggregateException.
-            return HeadAsync(url).Result;
+            // Runs on the thread pool, so a caller on a UI thread cannot deadlock on the
+            // continuations; failures surface as thrown.
+            return AsyncHelper.RunSync(() => HeadAsync(url));
         }
         /// <summary>
         /// Synchronous Get method
         /// </summary>
         public virtual HttpResponseMessage Get(string url)
         {
-            return GetAsync(url).Result;
+            return AsyncHelper.RunSync(() => GetAsync(url));
         }
         public HttpResponseMessage Get(string url, Dictionary<string, string> headers)
         {

@@ -77,6 +77,15 @@ public class LibraryTests(ServerFixture server)
 
         var get = client.Get("DMS/Document/File/42");
         Assert.Equal("the report", client.GetResponse(get));
+        HttpResponseMessage fromUiThread = null;
+        var uiThread = new Thread(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(new BlockedUiContext());
+            fromUiThread = client.Get("DMS/Document/File/42");
+        }) { IsBackground = true };
+        uiThread.Start();
+        Assert.True(uiThread.Join(10_000), "a synchronous Get on a UI thread deadlocked");
+        Assert.Equal("the report", client.GetResponse(fromUiThread));
         var post = await client.PostAsync("DMS/Document/Checkout", new StringContent("""{"DocumentId":5,"UserId":7}""", Encoding.UTF8, "application/json"));
         Assert.Equal("true", await post.Content.ReadAsStringAsync());
 
@@ -106,6 +115,12 @@ public class LibraryTests(ServerFixture server)
         Assert.False(succeeded);
         Assert.Contains("404", error);
     }
+}
+
+/// <summary>A UI thread blocked in a synchronous call: what is posted to it never runs meanwhile.</summary>
+class BlockedUiContext : SynchronizationContext
+{
+    public override void Post(SendOrPostCallback callback, object state) { }
 }
 
 [CollectionDefinition("server")]
