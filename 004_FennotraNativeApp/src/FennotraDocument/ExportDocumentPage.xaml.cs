@@ -161,7 +161,7 @@ namespace Fennotra.NativeApp.FennotraDocument
             String randomFileName = _hostingService.GUID();
             try
             {
-                _hostingService.CreateFile(_hostingService.PathCombine(directoryPath, randomFileName));
+                _hostingService.CreateFile(_hostingService.PathCombine(directoryPath, randomFileName)).Dispose();
                 _hostingService.DeleteFile(_hostingService.PathCombine(directoryPath, randomFileName));
             }
             catch (Exception)

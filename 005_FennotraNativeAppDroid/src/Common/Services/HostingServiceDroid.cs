@@ -229,7 +229,7 @@ namespace Fennotra.NativeApp.Droid.Common.Services
                 {
                     CreateDirctory(checkPath);
                 }
-                CreateFile(tokenFilePath);
+                CreateFile(tokenFilePath).Dispose();
                 return true;
             }
             catch(Exception)
