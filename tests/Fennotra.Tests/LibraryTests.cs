@@ -75,17 +75,15 @@ public class LibraryTests(ServerFixture server)
     {
         var client = Client(server.Url + "/");
 
-        var get = client.Get("DMS/Document/File/42");
-        Assert.Equal("the report", client.GetResponse(get));
-        HttpResponseMessage fromUiThread = null;
+        HttpResponseMessage get = null;
         var uiThread = new Thread(() =>
         {
             SynchronizationContext.SetSynchronizationContext(new BlockedUiContext());
-            fromUiThread = client.Get("DMS/Document/File/42");
+            get = client.Get("DMS/Document/File/42");
         }) { IsBackground = true };
         uiThread.Start();
         Assert.True(uiThread.Join(10_000), "a synchronous Get on a UI thread deadlocked");
-        Assert.Equal("the report", client.GetResponse(fromUiThread));
+        Assert.Equal("the report", client.GetResponse(get));
         var post = await client.PostAsync("DMS/Document/Checkout", new StringContent("""{"DocumentId":5,"UserId":7}""", Encoding.UTF8, "application/json"));
         Assert.Equal("true", await post.Content.ReadAsStringAsync());
 
