@@ -52,7 +52,7 @@ namespace Fennotra.NativeApp
         private async Task CheckOut()
         {
             if (!_hostingService.DirectoryExists(_hostingService.GetJDCheckoutFolder()))
-                _hostingService.CreateDirctory(_hostingService.GetJDCheckoutFolder());
+                _hostingService.CreateDirectory(_hostingService.GetJDCheckoutFolder());
 
             var filePath = _hostingService.PathCombine(_hostingService.GetJDCheckoutFolder(), _checkoutDocInfo.DocumentName);
             var backUpFilePath = _hostingService.PathCombine(_hostingService.GetJDCheckoutFolder(), _hostingService.GUID());
@@ -65,7 +65,7 @@ namespace Fennotra.NativeApp
                         try
                         {
                             _hostingService.MoveFile(filePath, backUpFilePath);
-                            var proceedCheckout = await CheckoutandOpen(filePath);
+                            var proceedCheckout = await CheckoutAndOpen(filePath);
                             if (!proceedCheckout)
                             {
                                 _checkOutAction = CheckOutActionEnum.Unlock;
@@ -102,7 +102,7 @@ namespace Fennotra.NativeApp
             }
             else
             {
-                var proceedCheckout = await CheckoutandOpen(filePath);
+                var proceedCheckout = await CheckoutAndOpen(filePath);
                 if (!proceedCheckout)
                 {
                     _checkOutAction = CheckOutActionEnum.Unlock;
@@ -123,7 +123,7 @@ namespace Fennotra.NativeApp
             CloseApplication();
         }
 
-        private async Task<bool> CheckoutandOpen(string filePath)
+        private async Task<bool> CheckoutAndOpen(string filePath)
         {
             try
             {
@@ -184,9 +184,9 @@ namespace Fennotra.NativeApp
             Func<Task> onAccept,
             string acceptString,
             Func<Task> onReject,
-            string rejectSting)
+            string rejectString)
         {
-            var alertresult = await Application.Current.MainPage.DisplayAlert(caption, text, acceptString, rejectSting);
+            var alertresult = await Application.Current.MainPage.DisplayAlert(caption, text, acceptString, rejectString);
             if (alertresult)
             {
                 await onAccept();

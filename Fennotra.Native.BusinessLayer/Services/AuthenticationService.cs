@@ -118,7 +118,7 @@ namespace Fennotra.Native.BusinessLayer.Services
                 };
 
                 var fennotraApiUrlEndPoint = FennotraWebServerUrl + FennotraServerEndpoint;
-                var requesJson = _serializationUtilities.SerializeObject(retrieveRootUrlRequest);
+                var requestJson = _serializationUtilities.SerializeObject(retrieveRootUrlRequest);
                 var jdHttpClient = new JDHttpClient(
                     new HttpClientWrapper(new HttpClient())
                     {
@@ -126,7 +126,7 @@ namespace Fennotra.Native.BusinessLayer.Services
                     },
                     _serializationUtilities);
 
-                return await jdHttpClient.PostAsync<RetrieveRootUrlResponse>(fennotraApiUrlEndPoint, requesJson);
+                return await jdHttpClient.PostAsync<RetrieveRootUrlResponse>(fennotraApiUrlEndPoint, requestJson);
             }
             catch (Exception exception)
             {

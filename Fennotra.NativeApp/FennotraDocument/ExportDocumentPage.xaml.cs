@@ -115,7 +115,7 @@ namespace Fennotra.NativeApp.FennotraDocument
                 var exportDirectoryPath = _exportFilesInfo.SelectedDirectoryPath + "/";
 
                 if (!_hostingService.DirectoryExists(exportDirectoryPath))
-                    _hostingService.CreateDirctory(exportDirectoryPath);
+                    _hostingService.CreateDirectory(exportDirectoryPath);
 
                 // Extraction must finish before the temporary file is deleted on the next line.
                 await _compressionUtility.ExtractArchive(exportDirectoryPath, tempFile);

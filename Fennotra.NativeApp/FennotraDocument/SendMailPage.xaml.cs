@@ -80,12 +80,12 @@ namespace Fennotra.NativeApp.FennotraDocument
                 }, async tempFile =>
                 {
                     var fileNameWithoutExtension = _hostingService.GetFileNameWithoutExtension(tempFile);
-                    var cacheDir = _hostingService.GetCacheDirectoy();
+                    var cacheDir = _hostingService.GetCacheDirectory();
                     // Each archive gets its own folder named after the temp file, so every file
                     // later read from that folder is attached.
                     var newFolder = string.Format("{0}/{1}", cacheDir, fileNameWithoutExtension);
                     if (!_hostingService.DirectoryExists(newFolder))
-                        _hostingService.CreateDirctory(newFolder);
+                        _hostingService.CreateDirectory(newFolder);
                     if (_sendMailInfo.Compressed)
                     {
                         // When kept zipped, the whole archive is sent as a single attachment named

@@ -11,7 +11,7 @@ namespace Fennotra.Native.Common.Interfaces
     {
         bool FileExists(string path);
         bool DirectoryExists(string path);
-        void CreateDirctory(string path);
+        void CreateDirectory(string path);
         void DeleteDirectory(string path);
         Stream CreateFile(string path);
         void MoveFile(string source, string target);

@@ -15,7 +15,7 @@ namespace Fennotra.Native.Common.Services
     {
         public bool FileExists(string path) => File.Exists(path);
         public bool DirectoryExists(string path) => Directory.Exists(path);
-        public void CreateDirctory(string path) => Directory.CreateDirectory(path);
+        public void CreateDirectory(string path) => Directory.CreateDirectory(path);
         public void DeleteDirectory(string path) => Directory.Delete(path, true);
         /// <summary>
         /// Returns the new file open for writing; the caller closes it.

@@ -26,12 +26,12 @@ namespace Fennotra.NativeApp.Droid.BusinessLayer.Services
     /// </summary>
     public class MailAPIDroid : Native.BusinessLayer.Services.MailApi, IMailApiEx
     {
-        private IDialogService _dailogService;
+        private IDialogService _dialogService;
         private IHostingServiceDroid _hostingService;
         private ILoggerUtility _loggerUtility;
-        public MailAPIDroid(IDialogService dailogService, IHostingServiceDroid hostingService, ILoggerUtility loggerUtility)
+        public MailAPIDroid(IDialogService dialogService, IHostingServiceDroid hostingService, ILoggerUtility loggerUtility)
         {
-            _dailogService = dailogService;
+            _dialogService = dialogService;
             _hostingService = hostingService;
             _loggerUtility = loggerUtility;
         }
@@ -64,13 +64,13 @@ namespace Fennotra.NativeApp.Droid.BusinessLayer.Services
             catch (FeatureNotSupportedException ex)
             {
                 _loggerUtility.Error(ex);
-                await _dailogService.ShowMessageBox(ex.Message);
+                await _dialogService.ShowMessageBox(ex.Message);
                 // Email is not supported on this device
             }
             catch (System.Exception ex)
             {
                 _loggerUtility.Error(ex);
-                await _dailogService.ShowMessageBox(ex.Message);
+                await _dialogService.ShowMessageBox(ex.Message);
                 // Some other exception occurred
             }
             // Reached only after an exception was logged and shown to the user.

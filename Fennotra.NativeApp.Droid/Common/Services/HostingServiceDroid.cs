@@ -191,10 +191,10 @@ namespace Fennotra.NativeApp.Droid.Common.Services
 
         }
         /// <summary>
-        /// Gets the mail cache directoy.
+        /// Gets the mail cache directory.
         /// </summary>
         /// <returns>Get the temp folder for mailattachment</returns>
-        public override string GetCacheDirectoy()
+        public override string GetCacheDirectory()
         {
             return PathCombine(GetJDDownloadsFolder(), "Email Attachments");
         }
@@ -223,11 +223,11 @@ namespace Fennotra.NativeApp.Droid.Common.Services
                 if (DirectoryExists(checkPath))
                 {
                     DeleteDirectory(checkPath);
-                    CreateDirctory(checkPath);
+                    CreateDirectory(checkPath);
                 }
                 else
                 {
-                    CreateDirctory(checkPath);
+                    CreateDirectory(checkPath);
                 }
                 CreateFile(tokenFilePath).Dispose();
                 return true;

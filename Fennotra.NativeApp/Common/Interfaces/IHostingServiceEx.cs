@@ -12,6 +12,6 @@ namespace Fennotra.NativeApp.Common.Interfaces
         Task<bool> CheckReadWritePermission();
         string GetJDDownloadsFolder();
         string GetJDCheckoutFolder();
-        string GetCacheDirectoy();
+        string GetCacheDirectory();
     }
 }

@@ -12,6 +12,6 @@ namespace Fennotra.NativeApp.Common.Services
         public abstract Task<bool> CheckReadWritePermission();
         public abstract string GetJDDownloadsFolder();
         public abstract string GetJDCheckoutFolder();
-        public abstract string GetCacheDirectoy();
+        public abstract string GetCacheDirectory();
     }
 }
