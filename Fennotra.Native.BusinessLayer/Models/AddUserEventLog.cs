@@ -9,7 +9,7 @@ namespace Fennotra.Native.BusinessLayer.Models
     public class AddUserEventLog
     {
         [JsonProperty(PropertyName = "type")]
-        public string type { get; set; }
+        public string Type { get; set; }
 
         [JsonProperty(PropertyName = "description")]
         public string Description { get; set; }

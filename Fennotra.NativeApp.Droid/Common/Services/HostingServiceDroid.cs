@@ -70,8 +70,8 @@ namespace Fennotra.NativeApp.Droid.Common.Services
             {
                 // Android reports true only after an earlier denial without "don't ask again", so
                 // the explanation is shown just in that case.
-                var shouldShowRequestPermissionRationaleAsync = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage);
-                if (shouldShowRequestPermissionRationaleAsync)
+                var shouldShowRationale = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage);
+                if (shouldShowRationale)
                 {
                     await _dialogService.ShowMessageBox("Applicaion need storage permissions.");
                 }
@@ -155,14 +155,14 @@ namespace Fennotra.NativeApp.Droid.Common.Services
         public override void StartProcess(string filePath)
         {
             var extension = GetFileExtension(filePath);
-            var MimeType = GetMimeType(extension);
-            var uriToPdf = GetFileUri(filePath);
+            var mimeType = GetMimeType(extension);
+            var fileUri = GetFileUri(filePath);
             var newIntent = new Android.Content.Intent(Android.Content.Intent.ActionView);
             // NewTask is required because the activity is started from the application context,
             // not from an activity.
             newIntent.SetFlags(ActivityFlags.NewTask | ActivityFlags.ClearWhenTaskReset);
 
-            newIntent.SetDataAndType(uriToPdf, MimeType);
+            newIntent.SetDataAndType(fileUri, mimeType);
             // Without this grant the viewer app cannot read the content URI.
             newIntent.AddFlags(ActivityFlags.GrantReadUriPermission);
 
