@@ -1,4 +1,4 @@
-// Stand-in for Android itself: only the members that the app (005) and its MainActivity call.
+// Stand-in for Android itself: only the members that the Android app (Fennotra.NativeApp.Droid) calls.
 // The phone's side (screen, prompts, main loop) is StandIn.Phone.
 using System.Xml.Linq;
 using Microsoft.AspNetCore.StaticFiles;
@@ -104,7 +104,7 @@ namespace Android.OS
 {
     public class Bundle { }
 
-    public enum BuildVersionCodes { P = 28 }
+    public enum BuildVersionCodes { M = 23, P = 28 }
 
     public static class Build
     {

@@ -97,7 +97,7 @@ namespace Fennotra.NativeApp.Droid.Common.Services
         {
             // Runtime permissions exist only from API 23; on older versions storage access is
             // granted at install time.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return;
             }
