@@ -110,7 +110,6 @@ namespace Fennotra.NativeApp.FennotraDocument
              },
             async (tempFile) =>
             {
-                var tempFilePath = _hostingService.GetFileNameWithoutExtension(tempFile);
                 // A trailing slash is added so the path is treated as a directory.
                 var exportDirectoryPath = _exportFilesInfo.SelectedDirectoryPath + "/";
 

@@ -76,7 +76,7 @@ namespace Fennotra.NativeApp.FennotraDocument
                 {
                     // Float division keeps the ratio fractional; this depends on the total-length
                     // callback having run first, since before that the divisor is zero.
-                    progressBar.Progress = (progress / _totalProgress);
+                    progressBar.Progress = progress / _totalProgress;
                 }, async tempFile =>
                 {
                     var fileNameWithoutExtension = _hostingService.GetFileNameWithoutExtension(tempFile);
@@ -108,7 +108,7 @@ namespace Fennotra.NativeApp.FennotraDocument
                     {
                         _mailApi.AddRecipientTo(email);
                     }
-                    progressBar.Progress = (1);
+                    progressBar.Progress = 1;
                     // Keeps the full bar on screen for a second before the mail call takes over.
                     await _hostingService.PutTaskDelay(1000);
                     await _mailApi.SendMailDirectAsync(_sendMailInfo.EmailSubject, _sendMailInfo.EmailBody);

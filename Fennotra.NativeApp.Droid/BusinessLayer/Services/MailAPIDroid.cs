@@ -24,7 +24,7 @@ namespace Fennotra.NativeApp.Droid.BusinessLayer.Services
     /// Android mail sending through the Xamarin.Essentials composer; returns 1 when the composer
     /// opened and 0 after an error was logged and shown.
     /// </summary>
-    public class MailAPIDroid : Native.BusinessLayer.Services.MailApi, IMailApiEx
+    public class MailAPIDroid : MailApi, IMailApiEx
     {
         private IDialogService _dialogService;
         private IHostingServiceDroid _hostingService;
