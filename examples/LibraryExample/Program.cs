@@ -1,4 +1,4 @@
-// Example: the library jobs the app itself doesn't call. Looks an account code up on the web
+// Example: the library calls the app itself doesn't make. Looks an account code up on the web
 // server (FENNOTRA_WEB_SERVER_URL), signs in at the server the lookup names, and sends a hub
 // report to FENNOTRA_SERVER_URL.  Arguments: account code, user name, password.
 using Fennotra.Hybrid.WebHandlers;
